@@ -71,7 +71,7 @@ public class EasterEggBehaviour : MonoBehaviour
 
     private IEnumerator DestroyWithMessage()
     {
-        if (MessageManager.Instance != null)
+        if (MessageDisplayManager.Instance != null)
         {
             MessageDisplayManager.Instance.DisplayMessage("YOU HAVE FOUND\nA GOLDEN DOLPHIN!", MessageStyle.Warning);
         }

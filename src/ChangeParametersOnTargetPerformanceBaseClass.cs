@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Performance;
+
+/// <summary>
+/// Gives a subclass the parameters of localParameters that belong to the device's performance
+/// class, once the device performance is initialised and again each time the class changes.
+/// </summary>
+public abstract class ChangeParametersOnTargetPerformanceBaseClass : MonoBehaviour
+{
+    public PerformanceFunctionality functionality;
+    public DisabledFunctionalityParams localParameters;
+
+    protected abstract bool SetParameters(Dictionary<string, string> parameters);
+
+    protected abstract void InitFunctionalityParams(PerformanceFunctionality func);
+
+    protected virtual void Awake()
+    {
+        InitFunctionalityParams(functionality);
+        DevicePerformance.Instance.PerformanceClassChanged += HandlePerformanceClassChanged;
+        if (DevicePerformance.Instance.IsInitialized)
+        {
+            ApplyClassParameters();
+        }
+        else
+        {
+            DevicePerformance.Instance.PerformanceInitialized += HandlePerformanceClassChanged;
+        }
+    }
+
+    private void OnDestroy()
+    {
+        Unsubscribe();
+    }
+
+    private void Unsubscribe()
+    {
+        if (DevicePerformance.Instance != null)
+        {
+            DevicePerformance.Instance.PerformanceClassChanged -= HandlePerformanceClassChanged;
+            DevicePerformance.Instance.PerformanceInitialized -= HandlePerformanceClassChanged;
+        }
+    }
+
+    private void HandlePerformanceClassChanged()
+    {
+        // A subclass with its own OnDestroy hides the one above, so a destroyed component
+        // unhooks itself here.
+        if (this == null)
+        {
+            Unsubscribe();
+            return;
+        }
+        DevicePerformance.Instance.PerformanceInitialized -= HandlePerformanceClassChanged;
+        ApplyClassParameters();
+    }
+
+    /// <summary>
+    /// A class with no entry gets an empty dictionary, so nothing of another class stays applied.
+    /// </summary>
+    private void ApplyClassParameters()
+    {
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        if (localParameters != null && localParameters.classParams != null)
+        {
+            foreach (DisabledClassParam classParam in localParameters.classParams)
+            {
+                if (classParam.performanceClass == DevicePerformance.Instance.PerformanceClass)
+                {
+                    parameters = classParam.parameters;
+                }
+            }
+        }
+        SetParameters(parameters);
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker for the saved state of an object that a recorder rewinds.
+/// </summary>
+public interface IObjectState
+{
+}

@@ -1,0 +1,8 @@
+namespace IxlaVel.Gaming.Engine
+{
+    public enum AnimationType
+    {
+        Smooth,
+        Step
+    }
+}

@@ -1,0 +1,7 @@
+public static class LevelLoader
+{
+    public static void LoadLevel(string sceneName)
+    {
+        UnitySceneManager.LoadScene(sceneName);
+    }
+}

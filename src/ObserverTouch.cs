@@ -1,0 +1,6 @@
+/// <summary>
+/// A touch that an ObserverCollider reports.
+/// </summary>
+public class ObserverTouch
+{
+}

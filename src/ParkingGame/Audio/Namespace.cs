@@ -1,0 +1,4 @@
+// The game's audio namespace: imported by PlayFreeRoam, none of its types are used.
+namespace ParkingGame.Audio
+{
+}

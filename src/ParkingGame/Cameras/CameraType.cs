@@ -1,0 +1,8 @@
+namespace ParkingGame.Cameras
+{
+    public enum CameraType
+    {
+        Outside,
+        Cabin
+    }
+}

@@ -1,0 +1,8 @@
+namespace ParkingGame.Cameras
+{
+    public enum RelativeCameraPosition
+    {
+        Back,
+        Front
+    }
+}

@@ -1,0 +1,7 @@
+namespace ParkingGame.VehicleSettings
+{
+    public class VehicleSettings
+    {
+        public VehicleCameraSettings CameraSettings = new VehicleCameraSettings();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Performance
+{
+    public enum PerformanceFunctionality
+    {
+        NONE,
+        QUALITY_SETTINGS
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the Unity engine's PlayerPrefs (UnityEngine): saved settings, kept in memory until Host.Reset; not Unity's code.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class PlayerPrefs
+    {
+        static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+
+        public static int GetInt(string key, int defaultValue = 0) => ints.TryGetValue(key, out int value) ? value : defaultValue;
+
+        public static void SetInt(string key, int value) => ints[key] = value;
+
+        public static void DeleteAll() => ints.Clear();
+    }
+}

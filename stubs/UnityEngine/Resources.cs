@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine's Resources (UnityEngine): loads the assets that the host registered with Host.RegisterResource (the game ships no asset files); not Unity's code.
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        public static Object Load(string path) => Host.resources.TryGetValue(path, out Object asset) ? asset : null;
+    }
+}
