@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using ParkingGame.Levels;
 using Settings;
 
@@ -67,6 +68,7 @@ namespace ParkingGame.Gameplay
             {
                 EndGameAnimation = gameObject.AddComponent<EndGameAnimation>();
             }
+            SceneManager.sceneLoaded += HandleSceneLoaded;
             OnInstanceInit();
         }
 
@@ -81,9 +83,22 @@ namespace ParkingGame.Gameplay
 
         void OnDestroy()
         {
+            SceneManager.sceneLoaded -= HandleSceneLoaded;
             if (CrashHandling.Instance != null)
             {
                 CrashHandling.Instance.ShouldGameEnd -= HandleShouldGameEnd;
+            }
+        }
+
+        /// <summary>
+        /// The stand-in has no scene files and keeps the objects, so loading the game scene again
+        /// loads its level again in this scene.
+        /// </summary>
+        private void HandleSceneLoaded(Scene scene, LoadSceneMode mode)
+        {
+            if (scene.name == UnitySceneManager.GameSceneName)
+            {
+                StartCoroutine(LoadLevel());
             }
         }
 
