@@ -44,7 +44,6 @@ namespace ParkingGame.Tests
             }
             go.SetActive(false);
             ActionCameraTriggerController t = go.AddComponent<ActionCameraTriggerController>();
-            t.spawnedCameraPositionObjects = new List<GameObject>();
             go.SetActive(true);
             return t;
         }
