@@ -93,7 +93,7 @@ namespace IxlaVel.Gaming.Engine
 			vOffset.y = Yoffset;
 			if(IsStartFromBottam){
 				// A speed equal to its absolute value and non-zero is positive. Positive speed
-				// starts at -1 so the offset runs up through the whole [-1, 1) range, negative
+				// starts at -1 so the offset runs up through the whole [-1, 1] range, negative
 				// speed starts at 1. Zero speed keeps the inspector offset.
 				if(SmoothVerticleUVSpeed == Mathf.Abs(SmoothVerticleUVSpeed) && SmoothVerticleUVSpeed != 0)
 				{
@@ -133,7 +133,7 @@ namespace IxlaVel.Gaming.Engine
 			switch(AnimationType)
 			{
 			case AnimationType.Smooth:
-				// The offset advances while inside [-1, 1) and jumps back to the start offset once
+				// The offset advances while inside [-1, 1] and jumps back to the start offset once
 				// outside. Example: speed 0.5 from -1 reaches 1 after 4 seconds, then restarts at
 				// -1.
 				vOffset.x = Between(vOffset.x,-1,1)?vOffset.x + SmoothHorizontalUVSpeed * Time.deltaTime : Xoffset;
@@ -183,8 +183,8 @@ namespace IxlaVel.Gaming.Engine
 		public bool Between(float value,float min, float max)
 		{
 			bool returnValue = false;
-			// Min is included and max excluded, so an offset of exactly 1 counts as outside.
-			if (value >= min && value < max) {
+			// Both ends are included, so a negative speed can start at 1.
+			if (value >= min && value <= max) {
 				returnValue = true;
 			}
 			return returnValue;
