@@ -8,7 +8,6 @@ public class MessageDisplayManager : MonoBehaviour
     public static MessageDisplayManager Instance { get; private set; }
 
     public string CurrentMessage { get; private set; }
-    public MessageStyle CurrentStyle { get; private set; }
 
     private void Awake()
     {
@@ -18,6 +17,5 @@ public class MessageDisplayManager : MonoBehaviour
     public void DisplayMessage(string text, MessageStyle style)
     {
         CurrentMessage = text;
-        CurrentStyle = style;
     }
 }

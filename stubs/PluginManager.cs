@@ -28,6 +28,11 @@ public static class PluginManager
             return;
         }
         IsPluginManagerReady = true;
+        OnPluginManagerIsReadyEvent();
+    }
+
+    private static void OnPluginManagerIsReadyEvent()
+    {
         if (PluginManagerIsReadyEvent != null)
         {
             PluginManagerIsReadyEvent();

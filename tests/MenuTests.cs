@@ -30,7 +30,7 @@ namespace ParkingGame.Tests
         }
 
         [Fact]
-        public void NextCarLevelButtonShowsOnlyWhenTheNextLevelIsUnlocked()
+        public void NextCarLevelButtonShowsWhenUnlockedAndStartsTheNextLevel()
         {
             GameScene s = GameScene.Build();
             GameObject b = new GameObject("Next");
@@ -41,6 +41,15 @@ namespace ParkingGame.Tests
             Assert.False(b.activeSelf);
             s.GameManager.FinishGame();
             Assert.True(b.activeSelf);
+
+            bool started = false;
+            s.GameManager.GameStarted += () => started = true;
+            CurrencyMenus.vehicleType = CurrencyMenus.VehicleType.Flatbed;
+            b.GetComponent<Button>().Release();
+            s.Input.Throttle = 1f;
+            GameScene.Run(0.1f);
+            Assert.Equal("level06", GameSettings.Instance.loadedLevelSettings.LevelName);
+            Assert.True(started);
         }
 
         [Fact]

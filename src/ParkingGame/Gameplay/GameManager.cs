@@ -105,7 +105,13 @@ namespace ParkingGame.Gameplay
         private IEnumerator LoadLevel()
         {
             yield return null;
-            OnEvent(LevelPreload);
+            // A level loaded again starts afresh, as a new scene would.
+            IsLevelLoaded = false;
+            gameStarted = false;
+            gameEnded = false;
+            NextUnlocked = false;
+            EndGameAnimation.Stop();
+            OnLevelPreload();
             GameSettings.Instance.loadedLevelSettings = GameSettings.Instance.levelSettings.Clone();
             LevelIndex = ParseLevelIndex(GameSettings.Instance.loadedLevelSettings.LevelName);
             Vehicle = FindObjectOfType(typeof(Vehicle)) as Vehicle;
@@ -114,10 +120,10 @@ namespace ParkingGame.Gameplay
                 vehicleStartPosition = Vehicle.transform.position;
                 vehicleStartRotation = Vehicle.transform.rotation;
                 InitVehicleHealth();
-                OnEvent(VehicleLoaded);
+                OnVehicleLoaded();
             }
             IsLevelLoaded = true;
-            OnEvent(LevelLoaded);
+            OnLevelLoaded();
         }
 
         void Update()
@@ -136,7 +142,7 @@ namespace ParkingGame.Gameplay
                 return;
             }
             gameStarted = true;
-            OnEvent(GameStarted);
+            OnGameStarted();
         }
 
         /// <summary>
@@ -165,7 +171,7 @@ namespace ParkingGame.Gameplay
                 }
                 InitVehicleHealth();
             }
-            OnEvent(GameRestart);
+            OnGameRestart();
         }
 
         /// <summary>
@@ -188,7 +194,7 @@ namespace ParkingGame.Gameplay
         public void ReloadLevelData(LevelData data)
         {
             levelData = data;
-            OnEvent(LevelDataReloaded);
+            OnLevelDataReloaded();
         }
 
         /// <summary>
@@ -221,7 +227,7 @@ namespace ParkingGame.Gameplay
             }
             gameEnded = true;
             NextUnlocked = levelCompleted;
-            OnEvent(GameFinished);
+            OnGameFinished();
             EndGameAnimation.Play();
         }
 
@@ -244,11 +250,59 @@ namespace ParkingGame.Gameplay
             return 0;
         }
 
-        private static void OnEvent(Action gameEvent)
+        private void OnLevelPreload()
         {
-            if (gameEvent != null)
+            if (LevelPreload != null)
             {
-                gameEvent();
+                LevelPreload();
+            }
+        }
+
+        private void OnVehicleLoaded()
+        {
+            if (VehicleLoaded != null)
+            {
+                VehicleLoaded();
+            }
+        }
+
+        private void OnLevelLoaded()
+        {
+            if (LevelLoaded != null)
+            {
+                LevelLoaded();
+            }
+        }
+
+        private void OnGameStarted()
+        {
+            if (GameStarted != null)
+            {
+                GameStarted();
+            }
+        }
+
+        private void OnGameRestart()
+        {
+            if (GameRestart != null)
+            {
+                GameRestart();
+            }
+        }
+
+        private void OnGameFinished()
+        {
+            if (GameFinished != null)
+            {
+                GameFinished();
+            }
+        }
+
+        private void OnLevelDataReloaded()
+        {
+            if (LevelDataReloaded != null)
+            {
+                LevelDataReloaded();
             }
         }
 
