@@ -6,10 +6,10 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<int, List<StateMachineBehaviour>> stateBehaviours = new Dictionary<int, List<StateMachineBehaviour>>();
-        AnimatorStateInfo state;
+        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        private readonly Dictionary<int, List<StateMachineBehaviour>> stateBehaviours = new Dictionary<int, List<StateMachineBehaviour>>();
+        private AnimatorStateInfo state;
 
         /// <summary>
         /// The CRC-32 of the name's UTF-8 bytes.
@@ -28,22 +28,45 @@ namespace UnityEngine
             return (int)~crc;
         }
 
-        public void SetFloat(string name, float value) => floats[name] = value;
+        public void SetFloat(string name, float value)
+        {
+            floats[name] = value;
+        }
 
-        public float GetFloat(string name) => floats.TryGetValue(name, out float value) ? value : 0f;
+        public float GetFloat(string name)
+        {
+            float value;
+            return floats.TryGetValue(name, out value) ? value : 0f;
+        }
 
-        public void SetBool(string name, bool value) => bools[name] = value;
+        public void SetBool(string name, bool value)
+        {
+            bools[name] = value;
+        }
 
         /// <summary>
         /// Also reads a trigger: true from SetTrigger until ResetTrigger.
         /// </summary>
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
+        public bool GetBool(string name)
+        {
+            bool value;
+            return bools.TryGetValue(name, out value) && value;
+        }
 
-        public void SetTrigger(string name) => bools[name] = true;
+        public void SetTrigger(string name)
+        {
+            bools[name] = true;
+        }
 
-        public void ResetTrigger(string name) => bools[name] = false;
+        public void ResetTrigger(string name)
+        {
+            bools[name] = false;
+        }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => state;
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return state;
+        }
 
         /// <summary>
         /// Makes the state current at normalizedTime (it stays there: no clip time passes) and calls
@@ -52,7 +75,8 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f)
         {
             state = new AnimatorStateInfo(stateNameHash, normalizedTime);
-            if (stateBehaviours.TryGetValue(stateNameHash, out List<StateMachineBehaviour> list))
+            List<StateMachineBehaviour> list;
+            if (stateBehaviours.TryGetValue(stateNameHash, out list))
             {
                 foreach (StateMachineBehaviour b in list.ToArray())
                 {

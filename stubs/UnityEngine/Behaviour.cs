@@ -7,7 +7,10 @@ namespace UnityEngine
 
         public bool enabled
         {
-            get { return isEnabled; }
+            get
+            {
+                return isEnabled;
+            }
             set
             {
                 isEnabled = value;

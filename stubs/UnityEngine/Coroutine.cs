@@ -9,9 +9,12 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
         internal readonly string methodName;
-        internal bool done, awaiting, endOfFrame;
+        internal bool done;
+        internal bool awaiting;
+        internal bool endOfFrame;
         internal int resumeFrame;
-        internal double untilTime, untilRealtime;
+        internal double untilTime;
+        internal double untilRealtime;
         internal Coroutine waiter;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)

@@ -20,21 +20,40 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            transform = new Transform { gameObject = this };
+            transform = new Transform();
+            transform.gameObject = this;
             components.Add(transform);
             Host.objects.Add(this);
         }
 
         public Transform transform { get; private set; }
 
-        public GameObject gameObject => this;
+        public GameObject gameObject
+        {
+            get
+            {
+                return this;
+            }
+        }
 
-        public bool activeSelf => active;
+        public bool activeSelf
+        {
+            get
+            {
+                return active;
+            }
+        }
 
         /// <summary>
         /// Active itself and under active parents; a registered resource (prefab) never is.
         /// </summary>
-        public bool activeInHierarchy => active && (transform.parentT is null ? !isAsset : transform.parentT.gameObject.activeInHierarchy);
+        public bool activeInHierarchy
+        {
+            get
+            {
+                return active && (transform.parentT is null ? !isAsset : transform.parentT.gameObject.activeInHierarchy);
+            }
+        }
 
         /// <summary>
         /// Runs Awake/OnEnable or OnDisable where the state changes; deactivation stops coroutines.
@@ -48,7 +67,10 @@ namespace UnityEngine
             }
         }
 
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
 
         /// <summary>
         /// Adds the RequireComponent types first. Null public List/array fields get an empty value
@@ -93,11 +115,14 @@ namespace UnityEngine
             return c;
         }
 
-        static bool IsList(Type t) => t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>));
+        private static bool IsList(Type t)
+        {
+            return t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>));
+        }
 
         internal Component Attach(Type type)
         {
-            var c = (Component)Activator.CreateInstance(type, true);
+            Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
             return c;
@@ -109,9 +134,15 @@ namespace UnityEngine
             return found.Length > 0 ? found[0] : default(T);
         }
 
-        public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
+        public Component GetComponent(Type type)
+        {
+            return components.Find(type.IsInstanceOfType);
+        }
 
-        public T[] GetComponents<T>() => components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
+        public T[] GetComponents<T>()
+        {
+            return components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
+        }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -125,7 +156,7 @@ namespace UnityEngine
         /// </summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            var found = new List<T>();
+            List<T> found = new List<T>();
             foreach (GameObject go in Tree())
             {
                 if (includeInactive || go.activeInHierarchy)
@@ -169,7 +200,8 @@ namespace UnityEngine
 
         internal List<GameObject> Tree()
         {
-            var list = new List<GameObject> { this };
+            List<GameObject> list = new List<GameObject>();
+            list.Add(this);
             foreach (Transform child in transform.children)
             {
                 list.AddRange(child.gameObject.Tree());

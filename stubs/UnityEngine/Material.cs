@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        readonly Dictionary<string, object> properties;
+        private readonly Dictionary<string, object> properties;
         internal Renderer owner;
 
         public Shader shader;
@@ -30,22 +30,50 @@ namespace UnityEngine
             properties = new Dictionary<string, object>(source.properties);
         }
 
-        T Get<T>(string key, T unset) => properties.TryGetValue(key, out object value) ? (T)value : unset;
+        private T Get<T>(string key, T unset)
+        {
+            object value;
+            return properties.TryGetValue(key, out value) ? (T)value : unset;
+        }
 
-        public void SetFloat(string name, float value) => properties["float " + name] = value;
+        public void SetFloat(string name, float value)
+        {
+            properties["float " + name] = value;
+        }
 
-        public float GetFloat(string name) => Get("float " + name, 0f);
+        public float GetFloat(string name)
+        {
+            return Get("float " + name, 0f);
+        }
 
-        public void SetColor(string name, Color value) => properties["color " + name] = value;
+        public void SetColor(string name, Color value)
+        {
+            properties["color " + name] = value;
+        }
 
-        public Color GetColor(string name) => Get("color " + name, default(Color));
+        public Color GetColor(string name)
+        {
+            return Get("color " + name, default(Color));
+        }
 
-        public void SetTextureOffset(string name, Vector2 value) => properties["offset " + name] = value;
+        public void SetTextureOffset(string name, Vector2 value)
+        {
+            properties["offset " + name] = value;
+        }
 
-        public Vector2 GetTextureOffset(string name) => Get("offset " + name, Vector2.zero);
+        public Vector2 GetTextureOffset(string name)
+        {
+            return Get("offset " + name, Vector2.zero);
+        }
 
-        public void SetTextureScale(string name, Vector2 value) => properties["scale " + name] = value;
+        public void SetTextureScale(string name, Vector2 value)
+        {
+            properties["scale " + name] = value;
+        }
 
-        public Vector2 GetTextureScale(string name) => Get("scale " + name, Vector2.one);
+        public Vector2 GetTextureScale(string name)
+        {
+            return Get("scale " + name, Vector2.one);
+        }
     }
 }

@@ -6,23 +6,53 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
+        private const float Infinity = float.PositiveInfinity;
 
-        public static float Abs(float f) => Math.Abs(f);
+        public static float Abs(float f)
+        {
+            return Math.Abs(f);
+        }
 
-        public static float Sign(float f) => f >= 0f ? 1f : -1f;
+        public static float Sign(float f)
+        {
+            return f >= 0f ? 1f : -1f;
+        }
 
-        public static float Max(float a, float b) => a > b ? a : b;
-        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-        public static float Clamp01(float value) => Clamp(value, 0f, 1f);
-        public static float Exp(float power) => (float)Math.Exp(power);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
+        public static float Max(float a, float b)
+        {
+            return a > b ? a : b;
+        }
 
-        public static int RoundToInt(float f) => (int)Math.Round(f);
+        public static float Clamp(float value, float min, float max)
+        {
+            return value < min ? min : value > max ? max : value;
+        }
 
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        public static float Clamp01(float value)
+        {
+            return Clamp(value, 0f, 1f);
+        }
+
+        public static float Exp(float power)
+        {
+            return (float)Math.Exp(power);
+        }
+
+        public static int FloorToInt(float f)
+        {
+            return (int)Math.Floor(f);
+        }
+
+        public static int RoundToInt(float f)
+        {
+            return (int)Math.Round(f);
+        }
+
+        public static float Lerp(float a, float b, float t)
+        {
+            return a + (b - a) * Clamp01(t);
+        }
 
         public static float SmoothStep(float from, float to, float t)
         {
@@ -31,9 +61,15 @@ namespace UnityEngine
             return from + (to - from) * t;
         }
 
-        public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
+        public static bool Approximately(float a, float b)
+        {
+            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
+        }
 
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime) => SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
+        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
+        {
+            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
+        }
 
         /// <summary>
         /// Critically damped spring toward target that reaches it in about smoothTime seconds
@@ -41,7 +77,7 @@ namespace UnityEngine
         /// exponential decay is the usual polynomial approximation of exp(-2 dt / smoothTime).
         /// smoothTime is at least 0.0001, as in Unity.
         /// </summary>
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+        private static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
         {
             float omega = 2f / Max(0.0001f, smoothTime);
             float k = omega * deltaTime;

@@ -18,7 +18,10 @@ namespace UnityEngine
         /// Runs the routine at once up to its first yield. On an inactive object it logs an error
         /// and returns null, as Unity does.
         /// </summary>
-        public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            return Host.StartCoroutine(this, routine, null);
+        }
 
         public Coroutine StartCoroutine(string methodName)
         {
@@ -26,12 +29,19 @@ namespace UnityEngine
             return Host.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, c => c.routine == routine);
+        public void StopCoroutine(IEnumerator routine)
+        {
+            Host.StopCoroutines(this, c => c.routine == routine);
+        }
 
-        public void StopCoroutine(string methodName) => Host.StopCoroutines(this, c => c.methodName == methodName);
+        public void StopCoroutine(string methodName)
+        {
+            Host.StopCoroutines(this, c => c.methodName == methodName);
+        }
 
-        public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, c => c == routine);
-
-        public void StopAllCoroutines() => Host.StopCoroutines(this, c => true);
+        public void StopAllCoroutines()
+        {
+            Host.StopCoroutines(this, c => true);
+        }
     }
 }

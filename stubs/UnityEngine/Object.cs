@@ -12,22 +12,43 @@ namespace UnityEngine
 
         public virtual string name { get; set; }
 
-        internal static bool IsNull(Object o) => o is null || o.destroyed;
+        internal static bool IsNull(Object o)
+        {
+            return o is null || o.destroyed;
+        }
 
-        public static implicit operator bool(Object o) => !IsNull(o);
+        public static implicit operator bool(Object o)
+        {
+            return !IsNull(o);
+        }
 
         /// <summary>
         /// A destroyed object equals null, as in Unity.
         /// </summary>
-        public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
+        public static bool operator ==(Object a, Object b)
+        {
+            return IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
+        }
 
-        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
 
-        public override bool Equals(object other) => ReferenceEquals(this, other);
+        public override bool Equals(object other)
+        {
+            return ReferenceEquals(this, other);
+        }
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
 
-        public override string ToString() => name + " (" + GetType().Name + ")";
+        public override string ToString()
+        {
+            return name + " (" + GetType().Name + ")";
+        }
 
         /// <summary>
         /// At the end of the frame (of the next Host.Frame when called between frames); a
@@ -41,7 +62,10 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
+        public static void DestroyImmediate(Object obj)
+        {
+            Host.DestroyNow(obj);
+        }
 
         public static Object FindObjectOfType(Type type)
         {
@@ -49,7 +73,10 @@ namespace UnityEngine
             return found.Length > 0 ? found[0] : null;
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return (T[])FindObjectsOfType(typeof(T));
+        }
 
         /// <summary>
         /// The GameObjects and components of that type on active objects, in creation order, in an
@@ -57,7 +84,7 @@ namespace UnityEngine
         /// </summary>
         public static Object[] FindObjectsOfType(Type type)
         {
-            var found = new List<Object>();
+            List<Object> found = new List<Object>();
             foreach (GameObject go in Host.objects)
             {
                 if (go.activeInHierarchy)
@@ -72,7 +99,10 @@ namespace UnityEngine
             return (Object[])result;
         }
 
-        public static T Instantiate<T>(T original, Transform parent = null) where T : Object => (T)Instantiate((Object)original, parent);
+        public static T Instantiate<T>(T original, Transform parent = null) where T : Object
+        {
+            return (T)Instantiate((Object)original, parent);
+        }
 
         /// <summary>
         /// Clones a GameObject (or a component's) with its children and components, named
@@ -83,7 +113,7 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Transform parent = null)
         {
             GameObject source = original is Component ? ((Component)original).gameObject : (GameObject)original;
-            var map = new Dictionary<Object, Object>();
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = CloneTree(source, map);
             foreach (KeyValuePair<Object, Object> pair in map)
             {
@@ -108,9 +138,11 @@ namespace UnityEngine
             return map[original];
         }
 
-        static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
+        private static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name) { layer = source.layer, active = source.active };
+            GameObject go = new GameObject(source.name);
+            go.layer = source.layer;
+            go.active = source.active;
             map[source] = go;
             map[source.transform] = go.transform;
             go.transform.localPosition = source.transform.localPosition;
@@ -137,7 +169,7 @@ namespace UnityEngine
             return go;
         }
 
-        static object Remap(object value, Dictionary<Object, Object> map)
+        private static object Remap(object value, Dictionary<Object, Object> map)
         {
             Object mapped;
             if (value is Object)
@@ -146,7 +178,7 @@ namespace UnityEngine
             }
             if (value is Array && ((Array)value).Rank == 1)
             {
-                var copy = (Array)((Array)value).Clone();
+                Array copy = (Array)((Array)value).Clone();
                 for (int i = 0; i < copy.Length; i++)
                 {
                     copy.SetValue(Remap(copy.GetValue(i), map), i);
@@ -155,7 +187,7 @@ namespace UnityEngine
             }
             if (value is IList && value.GetType().IsGenericType)
             {
-                var copy = (IList)Activator.CreateInstance(value.GetType());
+                IList copy = (IList)Activator.CreateInstance(value.GetType());
                 foreach (object item in (IList)value)
                 {
                     copy.Add(Remap(item, map));
@@ -164,7 +196,7 @@ namespace UnityEngine
             }
             if (value is IDictionary && value.GetType().IsGenericType)
             {
-                var copy = (IDictionary)Activator.CreateInstance(value.GetType());
+                IDictionary copy = (IDictionary)Activator.CreateInstance(value.GetType());
                 foreach (DictionaryEntry entry in (IDictionary)value)
                 {
                     copy[entry.Key] = entry.Value;

@@ -5,12 +5,22 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        private static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 
-        public static int GetInt(string key, int defaultValue = 0) => ints.TryGetValue(key, out int value) ? value : defaultValue;
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            int value;
+            return ints.TryGetValue(key, out value) ? value : defaultValue;
+        }
 
-        public static void SetInt(string key, int value) => ints[key] = value;
+        public static void SetInt(string key, int value)
+        {
+            ints[key] = value;
+        }
 
-        public static void DeleteAll() => ints.Clear();
+        public static void DeleteAll()
+        {
+            ints.Clear();
+        }
     }
 }

@@ -18,7 +18,13 @@ namespace UnityEngine
             this.w = w;
         }
 
-        public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
+        public static Quaternion identity
+        {
+            get
+            {
+                return new Quaternion(0f, 0f, 0f, 1f);
+            }
+        }
 
         /// <summary>
         /// Turns angle degrees about axis (clockwise looking along it); a zero axis gives identity.
@@ -35,9 +41,15 @@ namespace UnityEngine
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
         }
 
-        public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+        public static Quaternion Euler(float x, float y, float z)
+        {
+            return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+        }
 
-        public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
+        public static Quaternion Euler(Vector3 euler)
+        {
+            return Euler(euler.x, euler.y, euler.z);
+        }
 
         /// <summary>
         /// The Euler angles (each 0..360) that Euler turns back into this rotation; at x = +-90 the
@@ -47,11 +59,16 @@ namespace UnityEngine
         {
             get
             {
-                float m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
-                float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
-                float m00 = 1 - 2 * (y * y + z * z), m20 = 2 * (x * z - w * y);
+                float m02 = 2 * (x * z + w * y);
+                float m22 = 1 - 2 * (x * x + y * y);
+                float m10 = 2 * (x * y + w * z);
+                float m11 = 1 - 2 * (x * x + z * z);
+                float m00 = 1 - 2 * (y * y + z * z);
+                float m20 = 2 * (x * z - w * y);
                 double sinX = Math.Max(-1.0, Math.Min(1.0, -2 * (y * z - w * x)));
-                double ex = Math.Asin(sinX), ey, ez = 0;
+                double ex = Math.Asin(sinX);
+                double ey;
+                double ez = 0;
                 if (Math.Abs(sinX) < 0.99999)
                 {
                     ey = Math.Atan2(m02, m22);
@@ -65,7 +82,7 @@ namespace UnityEngine
             }
         }
 
-        static float Wrap(float degrees)
+        private static float Wrap(float degrees)
         {
             degrees %= 360f;
             if (degrees < 0f)
@@ -75,7 +92,10 @@ namespace UnityEngine
             return degrees >= 360f ? 0f : degrees;
         }
 
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
+        public static Quaternion LookRotation(Vector3 forward)
+        {
+            return LookRotation(forward, Vector3.up);
+        }
 
         /// <summary>
         /// Its z axis along forward (yaw, then pitch) and its y axis turned (roll) as near upwards as
@@ -93,7 +113,10 @@ namespace UnityEngine
             return q * AngleAxis(Degrees(Math.Atan2(-u.x, u.y)), Vector3.forward);
         }
 
-        static float Degrees(double radians) => (float)(radians * 180.0 / Math.PI);
+        private static float Degrees(double radians)
+        {
+            return (float)(radians * 180.0 / Math.PI);
+        }
 
         public static Quaternion Inverse(Quaternion q)
         {
@@ -101,13 +124,16 @@ namespace UnityEngine
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
-        static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+        private static float Dot(Quaternion a, Quaternion b)
+        {
+            return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+        }
 
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             t = Mathf.Clamp01(t);
             float sign = Dot(a, b) < 0f ? -1f : 1f;
-            var q = new Quaternion(a.x + (sign * b.x - a.x) * t, a.y + (sign * b.y - a.y) * t, a.z + (sign * b.z - a.z) * t, a.w + (sign * b.w - a.w) * t);
+            Quaternion q = new Quaternion(a.x + (sign * b.x - a.x) * t, a.y + (sign * b.y - a.y) * t, a.z + (sign * b.z - a.z) * t, a.w + (sign * b.w - a.w) * t);
             float n = (float)Math.Sqrt(Dot(q, q));
             return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
         }
@@ -123,19 +149,9 @@ namespace UnityEngine
 
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
-            var u = new Vector3(q.x, q.y, q.z);
+            Vector3 u = new Vector3(q.x, q.y, q.z);
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
         }
-
-        /// <summary>
-        /// Approximate, as in Unity: equal when the dot product is above 0.999999.
-        /// </summary>
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
-        public override bool Equals(object other) => other is Quaternion && ((Quaternion)other).x.Equals(x) && ((Quaternion)other).y.Equals(y) && ((Quaternion)other).z.Equals(z) && ((Quaternion)other).w.Equals(w);
-
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
     }
 }

@@ -3,18 +3,27 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random generator = new System.Random(0);
+        private static System.Random generator = new System.Random(0);
 
-        public static void InitState(int seed) => generator = new System.Random(seed);
+        internal static void InitState(int seed)
+        {
+            generator = new System.Random(seed);
+        }
 
         /// <summary>
         /// min..max, both included.
         /// </summary>
-        public static float Range(float min, float max) => min + (max - min) * (float)(generator.Next(0, int.MaxValue) / (double)(int.MaxValue - 1));
+        public static float Range(float min, float max)
+        {
+            return min + (max - min) * (float)(generator.Next(0, int.MaxValue) / (double)(int.MaxValue - 1));
+        }
 
         /// <summary>
         /// min..max-1 (max excluded); min when the two are equal.
         /// </summary>
-        public static int Range(int min, int max) => min == max ? min : min < max ? generator.Next(min, max) : generator.Next(max + 1, min + 1);
+        public static int Range(int min, int max)
+        {
+            return min == max ? min : min < max ? generator.Next(min, max) : generator.Next(max + 1, min + 1);
+        }
     }
 }

@@ -5,13 +5,11 @@ namespace UnityEngine
 {
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min;
-        public readonly float max;
-
+        /// <summary>
+        /// The limits are only for the editor's slider, so they are not kept.
+        /// </summary>
         public RangeAttribute(float min, float max)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 }

@@ -3,13 +3,16 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        Material[] materials = new Material[0];
+        private Material[] materials = new Material[0];
 
         public int lightmapIndex = -1;
 
         public Material sharedMaterial
         {
-            get { return materials.Length > 0 ? materials[0] : null; }
+            get
+            {
+                return materials.Length > 0 ? materials[0] : null;
+            }
             set
             {
                 if (materials.Length == 0)
@@ -22,7 +25,10 @@ namespace UnityEngine
 
         public Material[] sharedMaterials
         {
-            get { return (Material[])materials.Clone(); }
+            get
+            {
+                return (Material[])materials.Clone();
+            }
             set
             {
                 materials = value == null ? new Material[0] : (Material[])value.Clone();

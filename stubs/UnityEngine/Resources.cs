@@ -3,6 +3,10 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        public static Object Load(string path) => Host.resources.TryGetValue(path, out Object asset) ? asset : null;
+        public static Object Load(string path)
+        {
+            Object asset;
+            return Host.resources.TryGetValue(path, out asset) ? asset : null;
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Rigidbody and ForceMode (UnityEngine): velocities that move its transform each frame, with no gravity or collisions; not Unity's code.
+// Stand-in for the Unity engine's Rigidbody (UnityEngine): velocities that move its transform each frame, with no gravity or collisions; not Unity's code.
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -9,27 +9,12 @@ namespace UnityEngine
         public float maxAngularVelocity = 7f;
 
         /// <summary>
-        /// Changes angularVelocity (radians per second) at once: Force by torque / mass * deltaTime
-        /// (mass stands in for the inertia), Acceleration by torque * deltaTime, Impulse by
-        /// torque / mass, VelocityChange by torque.
+        /// Changes angularVelocity (radians per second) at once by torque / mass * deltaTime, as
+        /// Unity's default ForceMode.Force does (mass stands in for the inertia).
         /// </summary>
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        public void AddTorque(Vector3 torque)
         {
-            switch (mode)
-            {
-                case ForceMode.Force:
-                    angularVelocity += torque / mass * Time.deltaTime;
-                    break;
-                case ForceMode.Acceleration:
-                    angularVelocity += torque * Time.deltaTime;
-                    break;
-                case ForceMode.Impulse:
-                    angularVelocity += torque / mass;
-                    break;
-                default:
-                    angularVelocity += torque;
-                    break;
-            }
+            angularVelocity += torque / mass * Time.deltaTime;
         }
 
         /// <summary>
@@ -50,13 +35,5 @@ namespace UnityEngine
                 transform.rotation = Quaternion.AngleAxis(spin * deltaTime * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
             }
         }
-    }
-
-    public enum ForceMode
-    {
-        Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
     }
 }

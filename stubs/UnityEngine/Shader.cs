@@ -5,9 +5,9 @@ namespace UnityEngine
 {
     public sealed class Shader : Object
     {
-        static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
+        private static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
 
-        Shader(string name)
+        private Shader(string name)
         {
             this.name = name;
         }

@@ -5,11 +5,11 @@ namespace UnityEngine
 {
     public sealed class SpaceAttribute : Attribute
     {
-        public readonly float height;
-
+        /// <summary>
+        /// The gap is only for the editor's layout, so it is not kept.
+        /// </summary>
         public SpaceAttribute(float height)
         {
-            this.height = height;
         }
     }
 }

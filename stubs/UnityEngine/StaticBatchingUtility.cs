@@ -7,11 +7,17 @@ namespace UnityEngine
     {
         internal static readonly HashSet<GameObject> combined = new HashSet<GameObject>();
 
-        public static void Combine(GameObject staticBatchRoot) => combined.Add(staticBatchRoot);
+        public static void Combine(GameObject staticBatchRoot)
+        {
+            combined.Add(staticBatchRoot);
+        }
 
         /// <summary>
         /// Stand-in only: whether Combine was called with this root since the last Host.Reset.
         /// </summary>
-        public static bool IsCombined(GameObject staticBatchRoot) => combined.Contains(staticBatchRoot);
+        public static bool IsCombined(GameObject staticBatchRoot)
+        {
+            return combined.Contains(staticBatchRoot);
+        }
     }
 }

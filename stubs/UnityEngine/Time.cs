@@ -3,7 +3,8 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double clock, realClock;
+        internal static double clock;
+        internal static double realClock;
 
         public static float timeScale { get; set; } = 1f;
 
@@ -16,14 +17,26 @@ namespace UnityEngine
         /// </summary>
         public static float smoothDeltaTime { get; private set; }
 
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
-        public static float time => (float)clock;
+        public static float time
+        {
+            get
+            {
+                return (float)clock;
+            }
+        }
 
         /// <summary>
         /// Unscaled seconds of the frames run since Host.Reset (no wall clock).
         /// </summary>
-        public static float realtimeSinceStartup => (float)realClock;
+        public static float realtimeSinceStartup
+        {
+            get
+            {
+                return (float)realClock;
+            }
+        }
 
         internal static void Advance(float delta)
         {

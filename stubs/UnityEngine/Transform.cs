@@ -15,45 +15,108 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentT is null ? localPosition : parentT.TransformPoint(localPosition); }
-            set { localPosition = parentT is null ? value : parentT.InverseTransformPoint(value); }
+            get
+            {
+                return parentT is null ? localPosition : parentT.TransformPoint(localPosition);
+            }
+            set
+            {
+                localPosition = parentT is null ? value : parentT.InverseTransformPoint(value);
+            }
         }
 
         public Quaternion rotation
         {
-            get { return parentT is null ? localRotation : parentT.rotation * localRotation; }
-            set { localRotation = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value; }
+            get
+            {
+                return parentT is null ? localRotation : parentT.rotation * localRotation;
+            }
+            set
+            {
+                localRotation = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
+            }
         }
 
-        public Vector3 lossyScale => parentT is null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
+        private Vector3 lossyScale
+        {
+            get
+            {
+                return parentT is null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
+            }
+        }
 
         public Vector3 eulerAngles
         {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
+            get
+            {
+                return rotation.eulerAngles;
+            }
+            set
+            {
+                rotation = Quaternion.Euler(value);
+            }
         }
 
         public Vector3 localEulerAngles
         {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
+            get
+            {
+                return localRotation.eulerAngles;
+            }
+            set
+            {
+                localRotation = Quaternion.Euler(value);
+            }
         }
 
-        public Vector3 forward => rotation * Vector3.forward;
+        public Vector3 forward
+        {
+            get
+            {
+                return rotation * Vector3.forward;
+            }
+        }
 
-        public Vector3 right => rotation * Vector3.right;
+        public Vector3 right
+        {
+            get
+            {
+                return rotation * Vector3.right;
+            }
+        }
 
-        public Vector3 up => rotation * Vector3.up;
+        public Vector3 up
+        {
+            get
+            {
+                return rotation * Vector3.up;
+            }
+        }
 
         public Transform parent
         {
-            get { return parentT; }
-            set { SetParent(value, true); }
+            get
+            {
+                return parentT;
+            }
+            set
+            {
+                SetParent(value, true);
+            }
         }
 
-        public int childCount => children.Count;
+        public int childCount
+        {
+            get
+            {
+                return children.Count;
+            }
+        }
 
-        public Transform GetChild(int index) => children[index];
+        public Transform GetChild(int index)
+        {
+            return children[index];
+        }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
@@ -68,11 +131,18 @@ namespace UnityEngine
                     throw new InvalidOperationException("A transform cannot become its own descendant.");
                 }
             }
-            Vector3 p = position, s = lossyScale;
+            Vector3 p = position;
+            Vector3 s = lossyScale;
             Quaternion r = rotation;
-            parentT?.children.Remove(this);
+            if (!(parentT is null))
+            {
+                parentT.children.Remove(this);
+            }
             parentT = newParent;
-            newParent?.children.Add(this);
+            if (!(newParent is null))
+            {
+                newParent.children.Add(this);
+            }
             if (worldPositionStays)
             {
                 position = p;
@@ -82,11 +152,20 @@ namespace UnityEngine
             Host.Activate(gameObject);
         }
 
-        public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
+        private Vector3 TransformPoint(Vector3 point)
+        {
+            return position + rotation * Vector3.Scale(lossyScale, point);
+        }
 
-        public Vector3 InverseTransformPoint(Vector3 point) => Divide(Quaternion.Inverse(rotation) * (point - position), lossyScale);
+        private Vector3 InverseTransformPoint(Vector3 point)
+        {
+            return Divide(Quaternion.Inverse(rotation) * (point - position), lossyScale);
+        }
 
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
+        public Vector3 InverseTransformDirection(Vector3 direction)
+        {
+            return Quaternion.Inverse(rotation) * direction;
+        }
 
         public void LookAt(Vector3 worldPosition)
         {
@@ -96,6 +175,9 @@ namespace UnityEngine
             }
         }
 
-        static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
+        private static Vector3 Divide(Vector3 a, Vector3 b)
+        {
+            return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
+        }
     }
 }

@@ -9,7 +9,13 @@ namespace UnityEngine.SceneManagement
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-        public static Scene GetActiveScene() => new Scene(activeScene);
+        private static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+        {
+            if (sceneLoaded != null)
+            {
+                sceneLoaded(scene, mode);
+            }
+        }
 
         /// <summary>
         /// Makes the scene active and raises sceneLoaded at once; the objects in the scene stay.
@@ -17,7 +23,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName)
         {
             activeScene = sceneName;
-            sceneLoaded?.Invoke(new Scene(sceneName), LoadSceneMode.Single);
+            OnSceneLoaded(new Scene(sceneName), LoadSceneMode.Single);
         }
     }
 
