@@ -39,10 +39,11 @@ namespace ParkingGame.Example
             application.AddComponent<ApplicationInitialization>();
 
             GameObject managers = new GameObject("GameManager");
+            // The camera manager wakes first: HUD elements set themselves up when GameManager wakes.
+            scene.CameraSettings = managers.AddComponent<CameraSettingsManager>();
             scene.GameManager = managers.AddComponent<GameManager>();
             scene.GameManager.levelData.EnableIntroCameraAnim = true;
             scene.GameManager.levelData.LastSelectedIntroCameraAnimation = "Sweep";
-            scene.CameraSettings = managers.AddComponent<CameraSettingsManager>();
             scene.Recorder = managers.AddComponent<GameStateRecorder>();
             managers.AddComponent<CrashHandling>();
             scene.Input = managers.AddComponent<PlayerInput>();

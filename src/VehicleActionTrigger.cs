@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// A trigger volume that reacts only to colliders on the "Vehicle" layer and resets its state
-/// when the game restarts.
+/// when the game restarts or the trigger is destroyed.
 /// </summary>
 public abstract class VehicleActionTrigger : MonoBehaviour
 {
@@ -20,8 +20,12 @@ public abstract class VehicleActionTrigger : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A trigger destroyed with the vehicle inside resets its state as on a restart.
+    /// </summary>
     protected virtual void OnDestroy()
     {
+        ResetTriggerState();
         GameManager.InstanceInit -= SubscribeGameManager;
         if (GameManager.Instance != null)
         {

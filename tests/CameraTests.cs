@@ -159,14 +159,24 @@ namespace ParkingGame.Tests
             Assert.Equal(CarCameras.CameraMode.WorldRelative, c.cameraMode);
         }
 
-        [Fact]
-        public void RestartForgetsTriggerVehicleWasIn()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void RestartOrDestroyForgetsTriggerVehicleWasIn(bool destroy)
         {
             GameScene s = Load();
             Collider v = s.Vehicle.AddComponent<BoxCollider>();
             GameObject a = Trigger(), b = Trigger();
             a.SendMessage("OnTriggerEnter", v);
-            s.GameManager.RestartGame();
+            if (destroy)
+            {
+                Object.Destroy(a);
+                Host.Frame(0.02f);
+            }
+            else
+            {
+                s.GameManager.RestartGame();
+            }
 
             b.SendMessage("OnTriggerEnter", v);
             b.SendMessage("OnTriggerExit", v);
@@ -175,9 +185,9 @@ namespace ParkingGame.Tests
         }
 
         [Theory]
-        [InlineData(CameraType.Cabin, 270f, true, 0.4f)]
-        [InlineData(CameraType.Outside, 0f, false, 0f)]
-        public void CabinWheelTurnsWithSteeringOnlyInCabin(CameraType t, float z, bool left, float speed)
+        [InlineData(CameraType.Cabin, 270f, true, 0.4f, -1.8f)]
+        [InlineData(CameraType.Outside, 0f, false, 0f, 0f)]
+        public void CabinWheelTurnsWithSteeringAndUnwindsOnReleaseOnlyInCabin(CameraType t, float z, bool left, float speed, float back)
         {
             GameScene s = Load();
             GameObject o = new GameObject("Wheel");
@@ -196,6 +206,9 @@ namespace ParkingGame.Tests
             an.Play(Animator.StringToHash("Base.Left"), 0, 0.5f);
             GameScene.Run(1f);
             Assert.Equal(speed, an.GetFloat("Speed"), 3);
+            s.Input.Steering = 0f;
+            GameScene.Run(1f);
+            Assert.Equal(back, an.GetFloat("Speed"), 3);
         }
     }
 }

@@ -65,6 +65,21 @@ namespace ParkingGame.Tests
             Assert.True(s.ChaseCamera.GetComponent<ObstaclesCheck>().enabled);
         }
 
+        [Fact]
+        public void RestartDuringEaseBackLeavesCameraAtBack()
+        {
+            Load();
+            GameScene.Run(1f);
+            s.Input.Throttle = 1f;
+            GameScene.Run(0.1f);
+            s.GameManager.RestartGame();
+            GameScene.Run(1f);
+
+            Assert.Equal(100, s.CarHealth.Health);
+            Assert.Equal(RelativeCameraPosition.Back, s.CameraSettings.CurrentCameraPosition);
+            Assert.Equal(Back, Pose());
+        }
+
         [Theory]
         [InlineData(true, 90f, 0.4f, 12f, 90f, 60f, 12f)]
         [InlineData(false, 90f, 45f, 12f, 120f, 60f, 30f)]

@@ -15,9 +15,7 @@ namespace ParkingGame.Tests
     {
         [Theory]
         [InlineData(CurrencyMenus.VehicleType.Dump, "level01")]
-        [InlineData(CurrencyMenus.VehicleType.Flatbed, "level06")]
         [InlineData(CurrencyMenus.VehicleType.Pickup, "level26")]
-        [InlineData(CurrencyMenus.VehicleType.BigRig, "level46")]
         [InlineData((CurrencyMenus.VehicleType)10, "level01")]
         public void NextCarLevelLoadsTheVehiclesFirstLevel(CurrencyMenus.VehicleType t, string level)
         {

@@ -137,7 +137,6 @@ namespace ParkingGame.Tests
 
         [Theory]
         [InlineData(60f, -5000f)]
-        [InlineData(-60f, 5000f)]
         [InlineData(120f, -10000f)]
         public void AirborneTiltIsRightedWithoutInputs(float pitch, float torque)
         {

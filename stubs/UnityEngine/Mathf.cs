@@ -54,6 +54,18 @@ namespace UnityEngine
             return a + (b - a) * Clamp01(t);
         }
 
+        /// <summary>
+        /// Moves current toward target by at most maxDelta, without passing it.
+        /// </summary>
+        public static float MoveTowards(float current, float target, float maxDelta)
+        {
+            if (Math.Abs(target - current) <= maxDelta)
+            {
+                return target;
+            }
+            return current + Math.Sign(target - current) * maxDelta;
+        }
+
         public static float SmoothStep(float from, float to, float t)
         {
             t = Clamp01(t);

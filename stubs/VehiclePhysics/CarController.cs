@@ -4,7 +4,8 @@ using UnityEngine;
 public class CarController : MonoBehaviour
 {
     /// <summary>
-    /// The player's steering, -1 (left) to 1 (right); steering eases toward it.
+    /// The player's steering, -1 (left) to 1 (right); steering moves toward it at steerSpeed per
+    /// second.
     /// </summary>
     public float steerInput;
     public float steering;
@@ -20,7 +21,7 @@ public class CarController : MonoBehaviour
 
     void FixedUpdate()
     {
-        steering = Mathf.Lerp(steering, steerInput, Mathf.Clamp(steerSpeed * Time.deltaTime, 0f, 1f));
+        steering = Mathf.MoveTowards(steering, steerInput, steerSpeed * Time.deltaTime);
         Rigidbody body = GetComponent<Rigidbody>();
         if (body != null)
         {

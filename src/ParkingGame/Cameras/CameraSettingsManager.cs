@@ -106,7 +106,8 @@ namespace ParkingGame.Cameras
         /// <summary>
         /// Applies the vehicle's setting for the position (when it has one) to the chase camera's
         /// yaw, pitch and distance; the distance also becomes the obstacle check's preferred one,
-        /// which would otherwise pull it back.
+        /// which would otherwise pull it back. CameraPositionChanged is raised only when the
+        /// position changes.
         /// </summary>
         public void SetOutsideCameraPosition(RelativeCameraPosition position)
         {
@@ -126,8 +127,7 @@ namespace ParkingGame.Cameras
                     obstaclesCheck.preferedDistance = setting.Distance;
                 }
             }
-            CurrentCameraPosition = position;
-            OnCameraPositionChanged(position, CurrentCamType);
+            SetCurrentCameraPosition(position);
         }
 
         /// <summary>
@@ -139,6 +139,15 @@ namespace ParkingGame.Cameras
             if (CurrentCamType == CameraType.Outside)
             {
                 SetOutsideCameraPosition(position);
+                return;
+            }
+            SetCurrentCameraPosition(position);
+        }
+
+        private void SetCurrentCameraPosition(RelativeCameraPosition position)
+        {
+            if (CurrentCameraPosition == position)
+            {
                 return;
             }
             CurrentCameraPosition = position;
