@@ -5,8 +5,8 @@ using Performance;
 
 /// <summary>
 /// The game's start-up: in Start, once every object of the scene is awake, it initialises the
-/// plugin manager, the device performance and the quality manager, then reports that the
-/// application is initialised.
+/// plugin manager, the quality manager (whose memory thresholds the device performance reads)
+/// and the device performance, then reports that the application is initialised.
 /// </summary>
 public class ApplicationInitialization : MonoBehaviour
 {
@@ -17,8 +17,8 @@ public class ApplicationInitialization : MonoBehaviour
     private void Start()
     {
         PluginManager.Init();
-        DevicePerformance.Instance.Init();
         AndroidQualityChangeManager.Instance.Init();
+        DevicePerformance.Instance.Init();
         IsInitialized = true;
         OnInitializedEvent();
     }

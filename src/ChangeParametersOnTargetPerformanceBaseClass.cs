@@ -4,7 +4,8 @@ using Performance;
 
 /// <summary>
 /// Gives a subclass the parameters of localParameters that belong to the device's performance
-/// class, once the device performance is initialised and again each time the class changes.
+/// class and to the running device, once the device performance is initialised and again each
+/// time the class changes.
 /// </summary>
 public abstract class ChangeParametersOnTargetPerformanceBaseClass : MonoBehaviour
 {
@@ -57,7 +58,9 @@ public abstract class ChangeParametersOnTargetPerformanceBaseClass : MonoBehavio
     }
 
     /// <summary>
-    /// A class with no entry gets an empty dictionary, so nothing of another class stays applied.
+    /// The entry of the device's class merged with the entry of the running device's generation;
+    /// a class and a device with no entry get an empty dictionary, so nothing of another class
+    /// stays applied.
     /// </summary>
     private void ApplyClassParameters()
     {
@@ -68,10 +71,28 @@ public abstract class ChangeParametersOnTargetPerformanceBaseClass : MonoBehavio
             {
                 if (classParam.performanceClass == DevicePerformance.Instance.PerformanceClass)
                 {
-                    parameters = classParam.parameters;
+                    AddParameters(parameters, classParam.parameters);
+                }
+            }
+        }
+        if (localParameters != null && localParameters.deviceParams != null)
+        {
+            foreach (DisabledDeviceParam deviceParam in localParameters.deviceParams)
+            {
+                if (deviceParam.deviceIdentifier == UnityEngine.iOS.Device.generation.ToString())
+                {
+                    AddParameters(parameters, deviceParam.parameters);
                 }
             }
         }
         SetParameters(parameters);
+    }
+
+    private static void AddParameters(Dictionary<string, string> parameters, Dictionary<string, string> added)
+    {
+        foreach (KeyValuePair<string, string> parameter in added)
+        {
+            parameters[parameter.Key] = parameter.Value;
+        }
     }
 }

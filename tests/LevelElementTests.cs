@@ -27,7 +27,7 @@ namespace ParkingGame.Tests
             car = s.Vehicle.AddComponent<BoxCollider>();
             if (slow)
             {
-                DevicePerformance.Instance.startClass = PC.Slow_Medium;
+                SystemInfo.systemMemorySize = 1000;
             }
             else
             {

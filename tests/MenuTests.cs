@@ -35,7 +35,6 @@ namespace ParkingGame.Tests
             b.AddComponent<LoadNewCarLevelCommand>();
             GameScene.Run(1f);
 
-            s.GameManager.ReloadLevelData(s.GameManager.levelData);
             Assert.False(b.activeSelf);
             s.GameManager.FinishGame();
             Assert.True(b.activeSelf);

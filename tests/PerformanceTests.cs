@@ -64,12 +64,14 @@ namespace ParkingGame.Tests
         }
 
         [Theory]
-        [InlineData(-1, Medium, Slow)]
-        [InlineData(1, Fast, Medium)]
-        public void StoredQualityWinsOverDeviceClass(int stored, DevicePerformanceClass start, DevicePerformanceClass expected)
+        [InlineData(-1, 2000, Slow)]
+        [InlineData(-1, 2200, Fast)]
+        [InlineData(1, 3072, Medium)]
+        public void FirstRunQualityFollowsMemoryAndStoredQualityWins(int stored, int memory, DevicePerformanceClass expected)
         {
             PlayerPrefs.SetInt("QualitySelected", stored);
-            Scene(start);
+            SystemInfo.systemMemorySize = memory;
+            GameScene.Build();
             GameScene.Run(0.1f);
 
             Assert.Equal((expected, (int)expected), (DevicePerformance.Instance.PerformanceClass, PlayerPrefs.GetInt("QualitySelected")));
@@ -78,7 +80,7 @@ namespace ParkingGame.Tests
         [Fact]
         public void LevelLoadAndClassChangeSwapShaders()
         {
-            Scene();
+            GameScene.Build();
             Swapper(Row("Diffuse", Fast, "Mobile"), Row("Diffuse", Slow, "Unlit"));
             Material m = Mat("Diffuse");
             GameScene.Run(0.1f);
@@ -90,13 +92,27 @@ namespace ParkingGame.Tests
             Assert.Equal("Unlit", m.shader.name);
         }
 
+        [Fact]
+        public void RunningDeviceRowSwapsShaderOnAClassWithNoRow()
+        {
+            UnityEngine.iOS.Device.generation = UnityEngine.iOS.DeviceGeneration.iPhone6;
+            GameScene.Build();
+            Row r = Row("Diffuse", Slow, "Unlit");
+            r.shaderDeviceTypePair = new[] { new Dev { deviceType = iOSDeviceType.iPhone5, changeToShader = Shader.Find("Mobile") }, new Dev { deviceType = iOSDeviceType.iPhone6, changeToShader = Shader.Find("Legacy") } };
+            Swapper(r);
+            Material m = Mat("Diffuse");
+            GameScene.Run(0.1f);
+
+            Assert.Equal("Legacy", m.shader.name);
+        }
+
         [Theory]
         [InlineData("Standard", 1, "Cutout", 2450)]
         [InlineData("Standard", 2, "Standard", 2000)]
         [InlineData("Standard (Specular setup)", 2, "Fade", 3000)]
         public void StandardShaderModeIsInTheKey(string shader, float mode, string expected, int queue)
         {
-            Scene();
+            GameScene.Build();
             Swapper(Row("Standard", Fast, "Cutout", Mode.Cutout), Row("Standard (Specular setup)", Fast, "Fade", Mode.Fade));
             Material m = Mat(shader, mode);
             GameScene.Run(0.1f);
@@ -125,7 +141,7 @@ namespace ParkingGame.Tests
         public void LightmapsDropOnlyOnGles2(string version, int expected)
         {
             SystemInfo.graphicsDeviceVersion = version;
-            Scene();
+            GameScene.Build();
             new GameObject("Lightmaps").AddComponent<RemoveLightMapsOnOpenGLES2>();
             Renderer r = new GameObject("Mesh").AddComponent<Renderer>();
             r.lightmapIndex = 4;
@@ -143,12 +159,6 @@ namespace ParkingGame.Tests
         static object Call(string name, params object[] args)
         {
             return typeof(AndroidQualityChangeManager).GetMethod(name, Hidden).Invoke(Q, args);
-        }
-
-        static void Scene(DevicePerformanceClass start = Fast)
-        {
-            GameScene.Build();
-            DevicePerformance.Instance.startClass = start;
         }
 
         static void Swapper(params Row[] rows)

@@ -3,14 +3,13 @@ using UnityEngine;
 namespace Garage
 {
     /// <summary>
-    /// The garage's vehicles; the garage menu sets CurrentGarageVehicle to the one the player
-    /// chose.
+    /// The garage's vehicles; CurrentGarageVehicle is the one on show, set by the garage scene.
     /// </summary>
     public class GarageVehiclesList : MonoBehaviour
     {
         public static GarageVehiclesList Instance { get; private set; }
 
-        public GarageVehicle CurrentGarageVehicle { get; set; }
+        public GarageVehicle CurrentGarageVehicle;
 
         private void Awake()
         {

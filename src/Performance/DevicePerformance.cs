@@ -1,17 +1,16 @@
 using System;
+using AndroidTools;
 using UnityEngine;
 
 namespace Performance
 {
     /// <summary>
-    /// The device's performance class: startClass once Init has run, then whatever
-    /// SetPerformanceClass chooses.
+    /// The device's performance class: measured from the device's memory once Init has run, then
+    /// whatever SetPerformanceClass chooses.
     /// </summary>
     public class DevicePerformance : MonoBehaviour
     {
         public static DevicePerformance Instance { get; private set; }
-
-        public DevicePerformanceClass startClass = DevicePerformanceClass.Fast_UltraFast_SuperFast;
 
         public bool IsInitialized { get; private set; }
         public DevicePerformanceClass PerformanceClass { get; private set; }
@@ -24,9 +23,25 @@ namespace Performance
             Instance = this;
         }
 
+        /// <summary>
+        /// Memory below the quality manager's slow threshold gives Slow_Medium, below its medium
+        /// threshold Medium_Slow, else Fast_UltraFast_SuperFast.
+        /// </summary>
         public void Init()
         {
-            PerformanceClass = startClass;
+            AndroidQualityChangeManager quality = AndroidQualityChangeManager.Instance;
+            if (SystemInfo.systemMemorySize < quality.RAM_MemoryToSlowPerformance)
+            {
+                PerformanceClass = DevicePerformanceClass.Slow_Medium;
+            }
+            else if (SystemInfo.systemMemorySize < quality.RAM_MemoryToMediumPerformance)
+            {
+                PerformanceClass = DevicePerformanceClass.Medium_Slow;
+            }
+            else
+            {
+                PerformanceClass = DevicePerformanceClass.Fast_UltraFast_SuperFast;
+            }
             IsInitialized = true;
             OnPerformanceInitialized();
         }

@@ -114,6 +114,7 @@ namespace ParkingGame.Gameplay
             OnLevelPreload();
             GameSettings.Instance.loadedLevelSettings = GameSettings.Instance.levelSettings.Clone();
             LevelIndex = ParseLevelIndex(GameSettings.Instance.loadedLevelSettings.LevelName);
+            OnLevelDataReloaded();
             Vehicle = FindObjectOfType(typeof(Vehicle)) as Vehicle;
             if (Vehicle != null)
             {
@@ -186,15 +187,6 @@ namespace ParkingGame.Gameplay
         {
             IsPaused = paused;
             Time.timeScale = paused ? 0f : 1f;
-        }
-
-        /// <summary>
-        /// Takes new data for the running level (its intro camera settings).
-        /// </summary>
-        public void ReloadLevelData(LevelData data)
-        {
-            levelData = data;
-            OnLevelDataReloaded();
         }
 
         /// <summary>
