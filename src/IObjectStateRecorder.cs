@@ -3,8 +3,6 @@
 /// </summary>
 public interface IObjectStateRecorder
 {
-    IObjectState ObjectState { get; }
-    float BufferLengthSeconds { get; }
     void InitObject(float bufferLengthSeconds);
     void StartRewind(float time);
     void StopRewind(float time);

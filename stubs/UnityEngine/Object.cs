@@ -45,11 +45,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
-
         /// <summary>
         /// At the end of the frame (of the next Host.Frame when called between frames); a
         /// GameObject takes its children along.

@@ -33,7 +33,6 @@ namespace UnityEngine
 
     public enum ParticleSystemStopBehavior
     {
-        StopEmittingAndClear,
         StopEmitting
     }
 }

@@ -29,10 +29,6 @@ namespace UnityEngine
             {
                 return (Material[])materials.Clone();
             }
-            set
-            {
-                materials = value == null ? new Material[0] : (Material[])value.Clone();
-            }
         }
 
         /// <summary>

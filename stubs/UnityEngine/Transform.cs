@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's Transform (UnityEngine): position, rotation and scale in a parent/child hierarchy; not Unity's code.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -123,13 +122,6 @@ namespace UnityEngine
             if (ReferenceEquals(newParent, parentT))
             {
                 return;
-            }
-            for (Transform t = newParent; !(t is null); t = t.parentT)
-            {
-                if (t == this)
-                {
-                    throw new InvalidOperationException("A transform cannot become its own descendant.");
-                }
             }
             Vector3 p = position;
             Vector3 s = lossyScale;

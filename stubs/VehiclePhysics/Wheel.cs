@@ -1,5 +1,5 @@
-// Stand-in for the vehicle physics package's wheel; not its code. The host's ground contact sets
-// onGroundDown.
+// Stand-in for the vehicle physics package's wheel; not its code. The start or a test sets
+// onGroundDown in place of the host's ground contact.
 using UnityEngine;
 
 public class Wheel : MonoBehaviour
