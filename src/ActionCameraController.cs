@@ -109,6 +109,7 @@ public class ActionCameraController : MonoBehaviour
         deactivatedCam.enabled = false;
         cam.enabled = true;
         activationTime = Time.time;
+        OnActionCamTriggered();
     }
 
     public void DisactivateActionCam(bool gameEnded)
@@ -116,6 +117,7 @@ public class ActionCameraController : MonoBehaviour
         // Restores whichever camera ActivateActionCam disabled.
         deactivatedCam.enabled = true;
         cam.enabled = false;
+        OnActionCamDisabled();
     }
 
     public void ResetTimeScale()

@@ -17,6 +17,7 @@ public class BlockingWall : Obstacle
 
     private BoxCollider boxCollider;
     private Material mat;
+    private bool startedAnim;
     private const float animationSpeed = 0.8f;
     /// <summary>
     /// Shared across all walls and keyed by the shared material, so walls using the same material
@@ -68,12 +69,13 @@ public class BlockingWall : Obstacle
     {
         if (animType == AnimationType.None || activeAnims.ContainsKey(mat)) return;
         activeAnims.Add(mat, Animate(animType, mat));
+        startedAnim = true;
         StartCoroutine(activeAnims[mat]);
     }
 
     private void StopAnimation()
     {
-        if (animType == AnimationType.None || !activeAnims.ContainsKey(mat)) return;
+        if (animType == AnimationType.None || !startedAnim || !activeAnims.ContainsKey(mat)) return;
         mat.SetTextureScale("_MainTex", Vector2.one);
         mat.SetTextureOffset("_MainTex", Vector2.zero);
         StopCoroutine(activeAnims[mat]);

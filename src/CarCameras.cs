@@ -307,6 +307,7 @@ public class CarCameras : MonoBehaviour
         if (isAnimatingLookFrom)
         {
             StopAllCoroutines();
+            isAnimatingLookFrom = false;
         }
         if (!isAnimatingLookAt)
         {
@@ -320,6 +321,7 @@ public class CarCameras : MonoBehaviour
         if (isAnimatingLookAt)
         {
             StopAllCoroutines();
+            isAnimatingLookAt = false;
         }
         if (!isAnimatingLookFrom)
         {

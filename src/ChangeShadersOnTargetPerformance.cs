@@ -93,6 +93,7 @@ public class ChangeShadersOnTargetPerformance : ChangeParametersOnTargetPerforma
         {
             if(ParkingGame.Gameplay.GameManager.Instance != null)
             {
+                ParkingGame.Gameplay.GameManager.Instance.LevelLoaded -= HandleLevelLoaded;
                 ParkingGame.Gameplay.GameManager.Instance.LevelLoaded += HandleLevelLoaded;
             }
         }
@@ -100,6 +101,7 @@ public class ChangeShadersOnTargetPerformance : ChangeParametersOnTargetPerforma
 
     void OnDestroy()
     {
+        UnitySceneManager.LoadSceneFinished -= HandleLoadSceneFinished;
         if (ParkingGame.Gameplay.GameManager.Instance != null)
         {
             ParkingGame.Gameplay.GameManager.Instance.LevelLoaded -= HandleLevelLoaded;

@@ -111,6 +111,8 @@ public class Firework : MonoBehaviour
 
     public void StopFirework()
     {
+        // A firework still waiting out its delay does not start later.
+        StopAllCoroutines();
         Stop();
     }
 

@@ -30,9 +30,7 @@ public class FireworksTrigger : LevelElement
 
     private void OnDestroy()
     {
-        // Unsubscribing only when the performance system reports initialised leaves handlers
-        // hooked in the other case.
-        if (DevicePerformance.Instance.IsInitialized)
+        if (DevicePerformance.Instance != null)
         {
             DevicePerformance.Instance.PerformanceInitialized -= HandleInitializedEvent;
             DevicePerformance.Instance.PerformanceClassChanged -= HandlePerformanceClassChanged;
@@ -45,6 +43,7 @@ public class FireworksTrigger : LevelElement
     /// </summary>
     void QualityChangeInitialization()
     {
+        DevicePerformance.Instance.PerformanceClassChanged -= HandlePerformanceClassChanged;
         DevicePerformance.Instance.PerformanceClassChanged += HandlePerformanceClassChanged;
 
         if (DevicePerformance.Instance.IsInitialized)
@@ -53,6 +52,7 @@ public class FireworksTrigger : LevelElement
         }
         else
         {
+            DevicePerformance.Instance.PerformanceInitialized -= HandleInitializedEvent;
             DevicePerformance.Instance.PerformanceInitialized += HandleInitializedEvent;
         }
     }
@@ -129,7 +129,12 @@ public class FireworksTrigger : LevelElement
 
         bool[] fireworkPlayOnce = (bool[])elementParameters["FireworkPlayOnce"];
 
-        // Clearing first keeps the list matching the parameters when they are loaded again.
+        // Removing the fireworks of an earlier load first keeps the children and the list matching
+        // the parameters when they are loaded again.
+        for (int i = 0; i < fireworks.Count; i++)
+        {
+            DestroyImmediate(fireworks[i].gameObject);
+        }
         fireworks.Clear();
 
         for (int i = 0; i < fireworkTypes.Length; i++)

@@ -138,6 +138,7 @@ public class PlanesOnGarage : MonoBehaviour
     public void StopAnimation()
     {
         StopCoroutine("Move");
+        StopCoroutine("Wait");
     }
 
     private void SetDestination(Vector3 destination)

@@ -2,7 +2,7 @@ using UnityEngine;
 using Performance;
 
 /// <summary>
-/// On graphics versions containing "2.0", clears lightmaps from all renderers after each level
+/// On OpenGL ES 2.0 graphics versions, clears lightmaps from all renderers after each level
 /// load.
 /// </summary>
 public class RemoveLightMapsOnOpenGLES2 : MonoBehaviour
@@ -23,9 +23,9 @@ public class RemoveLightMapsOnOpenGLES2 : MonoBehaviour
 
     private void RemoveLightMapsOnOGL2()
     {
-        // This is a substring match on the version string, so any version text containing "2.0"
+        // A substring match on the version string, so "OpenGL ES 2.0" with any vendor text
         // matches.
-        if (SystemInfo.graphicsDeviceVersion.IndexOf("2.0") != -1)
+        if (SystemInfo.graphicsDeviceVersion.IndexOf("OpenGL ES 2.0") != -1)
         {
             Debug.Log("------------------------- DEACTIVATE");
             var renderes = UnityEngine.Object.FindObjectsOfType<Renderer>();

@@ -18,8 +18,8 @@ public class VehicleCameraModeTrigger : VehicleActionTrigger
     {
         if (CameraSettingsManager.Instance == null || CameraSettingsManager.Instance.CarCamera == null)
             return;
-        // The default is captured only once, while no trigger is active, so a trigger mode is
-        // never saved as the default.
+        // The default is captured while no trigger is active and none is saved, so a trigger mode
+        // left on by a reset is never saved as the default.
         if (cameraModeDefault == (CarCameras.CameraMode)(-1) && activeTriggersCount == 0)
             cameraModeDefault = CameraSettingsManager.Instance.CarCamera.cameraMode;
         CameraSettingsManager.Instance.CarCamera.cameraMode = cameraModeInside;
@@ -33,7 +33,10 @@ public class VehicleCameraModeTrigger : VehicleActionTrigger
             return;
         --activeTriggersCount;
         if (activeTriggersCount == 0)
+        {
             CameraSettingsManager.Instance.CarCamera.cameraMode = cameraModeDefault;
+            cameraModeDefault = (CarCameras.CameraMode)(-1);
+        }
         isActive = false;
     }
 

@@ -91,6 +91,13 @@ namespace ParkingGame.Tests
             GameScene.Run(0.04f);
             Assert.Equal(2, done);
             Near(Vector3.forward, c.camera.transform.localRotation * Vector3.forward);
+
+            c.StartLookFromAnimation();
+            c.StartLookAtAnimation(p, 100f);
+            GameScene.Run(5f);
+            c.StartLookFromAnimation();
+            GameScene.Run(1f);
+            Assert.Equal(4, done);
         }
 
         [Theory]
@@ -157,6 +164,11 @@ namespace ParkingGame.Tests
             Assert.Equal(CarCameras.CameraMode.TargetRelative, c.cameraMode);
             b.SendMessage("OnTriggerExit", v);
             Assert.Equal(CarCameras.CameraMode.WorldRelative, c.cameraMode);
+
+            c.cameraMode = CarCameras.CameraMode.TargetRelative;
+            a.SendMessage("OnTriggerEnter", v);
+            a.SendMessage("OnTriggerExit", v);
+            Assert.Equal(CarCameras.CameraMode.TargetRelative, c.cameraMode);
         }
 
         [Theory]

@@ -209,11 +209,29 @@ namespace ParkingGame.Tests
         }
 
         [Fact]
+        public void OutTriggerLeavesCabinViewAloneWhileActionCameraIsOff()
+        {
+            Load();
+            s.CameraSettings.SetCameraType(CameraType.Cabin);
+            Trig("Trials_ActionCamOutTrigger").gameObject.SendMessage("OnTriggerEnter", s.Vehicle.AddComponent<BoxCollider>());
+            Assert.Equal(new[] { true, false }, new[] { s.CabinCamera.enabled, s.ChaseCamera.camera.enabled });
+        }
+
+        [Fact]
+        public void LevelWithoutLevelSettingsLoadsWithCameraAtBack()
+        {
+            s = GameScene.Build();
+            s.GameManager.levelData = null;
+            GameScene.Run(0.04f);
+            Assert.Equal(Back, Pose());
+        }
+
+        [Fact]
         public void InTriggerPositionsSurviveSaveAndLoad()
         {
             Vector3[] m = { new Vector3(1f, 2f, 3f), new Vector3(4f, 5f, 6f) };
             ActionCameraTriggerController a = Trig("Trials_ActionCamInTrigger", m);
-            ActionCameraTriggerController b = Trig("Trials_ActionCamInTrigger");
+            ActionCameraTriggerController b = Trig("Trials_ActionCamInTrigger", Vector3.zero);
             Host.Frame(0.02f);
             b.LoadParameters(a.SaveParameters());
             Assert.Equal(m, b.camPositions);

@@ -95,6 +95,8 @@ namespace ParkingGame.Tests
             Assert.True(a.position == new Vector3(1f, 2f, 3f) && a.eulerAngles == new Vector3(0f, 90f, 0f) && a.localScale == Vector3.one * 2f);
             BoxCollider b = t.GetComponent<BoxCollider>();
             Assert.Equal("(4.00, 2.00, 6.00) (0.00, 1.00, 0.00)", b.size + " " + b.center);
+            t.LoadParameters(t.SaveParameters());
+            Assert.Equal(Types, Array.ConvertAll(t.GetComponentsInChildren<Firework>(), x => x.type));
         }
 
         [Fact]

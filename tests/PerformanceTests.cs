@@ -39,7 +39,7 @@ namespace ParkingGame.Tests
             GameScene.Run(0.1f);
 
             Assert.Equal((true, 1, 2), (Q.isInitialized, n, PlayerPrefs.GetInt("QualitySelected")));
-            Assert.Equal((50f, 1000, 0), (Q.minFPSToChangeQuality, Q.RAM_MemoryToSlowPerformance, Q.RAM_MemoryToMediumPerformance));
+            Assert.Equal((50f, 1000, 2200), (Q.minFPSToChangeQuality, Q.RAM_MemoryToSlowPerformance, Q.RAM_MemoryToMediumPerformance));
             DevicePerformance.Instance.SetPerformanceClass(Medium);
             Assert.Equal(1, PlayerPrefs.GetInt("QualitySelected"));
             Call("ChangeFirstRunState", (FirstRunState)1);
@@ -121,7 +121,7 @@ namespace ParkingGame.Tests
         }
 
         [Fact]
-        public void MenuLoadSwapsWithoutGameManager()
+        public void MenuLoadSwapsWithoutGameManagerUntilDestroyed()
         {
             GameObject app = new GameObject("App");
             app.AddComponent<DevicePerformance>();
@@ -130,9 +130,18 @@ namespace ParkingGame.Tests
             Material m = Mat("Diffuse");
             Host.Frame(0.1f);
             UnitySceneManager.LoadScene("menu");
+            Assert.Equal("Mobile", m.shader.name);
+
+            new GameObject("Game").AddComponent<ParkingGame.Gameplay.GameManager>();
+            UnitySceneManager.LoadScene(UnitySceneManager.GameSceneName);
+            UnitySceneManager.LoadScene(UnitySceneManager.GameSceneName);
+            UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType(typeof(ChangeShadersOnTargetPerformance)));
+            Material d = Mat("Diffuse");
+            UnitySceneManager.LoadScene("menu");
+            GameScene.Run(0.1f);
             ClearStatics();
 
-            Assert.Equal("Mobile", m.shader.name);
+            Assert.Equal("Diffuse", d.shader.name);
         }
 
         [Theory]

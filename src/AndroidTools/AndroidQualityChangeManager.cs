@@ -167,8 +167,11 @@ namespace AndroidTools
             float valueToChange = startValue;
             if (PluginManager.GetRemoteParameter(parameterName) != string.Empty)
             {
-                // A failed parse sets the value to 0 and does not keep startValue.
-                float.TryParse(PluginManager.GetRemoteParameter(parameterName), out valueToChange);
+                // A failed parse keeps startValue.
+                if (!float.TryParse(PluginManager.GetRemoteParameter(parameterName), out valueToChange))
+                {
+                    valueToChange = startValue;
+                }
             }
             return valueToChange;
         }
@@ -178,7 +181,10 @@ namespace AndroidTools
             int valueToChange = startValue;
             if (PluginManager.GetRemoteParameter(parameterName) != string.Empty)
             {
-                int.TryParse(PluginManager.GetRemoteParameter(parameterName), out valueToChange);
+                if (!int.TryParse(PluginManager.GetRemoteParameter(parameterName), out valueToChange))
+                {
+                    valueToChange = startValue;
+                }
             }
             return valueToChange;
         }

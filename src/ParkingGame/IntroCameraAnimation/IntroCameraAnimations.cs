@@ -62,6 +62,7 @@ namespace ParkingGame.IntroCameraAnimation
             StopAllCoroutines();
             if (GameManager.Instance != null)
             {
+                GameManager.Instance.LevelPreload -= GameManager_Instance_LevelPreload;
                 GameManager.Instance.GameRestart -= GameManager_Instance_GameRestart;
                 GameManager.Instance.LevelLoaded -= GameManager_Instance_LevelLoaded;
                 GameManager.Instance.VehicleLoaded -= GameManager_Instance_VehicleLoaded;
@@ -499,7 +500,7 @@ namespace ParkingGame.IntroCameraAnimation
                 lastLoadedLevel = GameSettings.Instance.loadedLevelSettings.LevelName;
                 StartIntroCameraAnimation();
             }
-            else if (!GameManager.Instance.CurrentLevelSettings.EnableIntroCameraAnim)
+            else if (GameManager.Instance.CurrentLevelSettings == null || !GameManager.Instance.CurrentLevelSettings.EnableIntroCameraAnim)
                 lastLoadedLevel = GameSettings.Instance.loadedLevelSettings.LevelName;
         }
 
